@@ -400,8 +400,7 @@ namespace Satisfaction
         {
             if (Keyboard.IsKeyDown(Key.A))
             {
-                // Both box arrays have four entries, so this bound covers every blue box.
-                for (int i = 0; i < box_red_pos.Length; i++)
+                for (int i = 0; i < box_blue_pos.Length; i++)
                 {
                     if (box_blue_pos[i].Y < 10000 && box_blue_pos[i].Z == blue_pos.Z && box_blue_pos[i].X == blue_pos.X - 100)
                     {
@@ -438,7 +437,7 @@ namespace Satisfaction
             }
             else if (Keyboard.IsKeyDown(Key.D))
             {
-                for (int i = 0; i < box_red_pos.Length; i++)
+                for (int i = 0; i < box_blue_pos.Length; i++)
                 {
                     if (box_blue_pos[i].Y < 10000 && box_blue_pos[i].Z == blue_pos.Z && box_blue_pos[i].X == blue_pos.X + 100)
                     {
@@ -475,7 +474,7 @@ namespace Satisfaction
             }
             else if (Keyboard.IsKeyDown(Key.W))
             {
-                for (int i = 0; i < box_red_pos.Length; i++)
+                for (int i = 0; i < box_blue_pos.Length; i++)
                 {
                     if (box_blue_pos[i].Y < 10000 && box_blue_pos[i].X == blue_pos.X && box_blue_pos[i].Z == blue_pos.Z - 100)
                     {
@@ -512,7 +511,7 @@ namespace Satisfaction
             }
             else if (Keyboard.IsKeyDown(Key.S))
             {
-                for (int i = 0; i < box_red_pos.Length; i++)
+                for (int i = 0; i < box_blue_pos.Length; i++)
                 {
                     if (box_blue_pos[i].Y < 10000 && box_blue_pos[i].X == blue_pos.X && box_blue_pos[i].Z == blue_pos.Z + 100)
                     {
