@@ -374,13 +374,13 @@ namespace Satisfaction
             // Indexes 2 and 3 depend on the XAML order of the Transform3DGroup (scale, translate,
             // rotate, translate). The rotation is applied before the last translation, so the
             // model turns about its own origin and is then placed at red_pos.
-            Transform3DGroup t_flyplayer = Character_Satisfaction_Player_Red.Transform as Transform3DGroup;
-            TranslateTransform3D translate_flyplayer = t_flyplayer.Children[3] as TranslateTransform3D;
-            RotateTransform3D rotate_flyplayer = t_flyplayer.Children[2] as RotateTransform3D;
-            rotate_flyplayer.Rotation = new AxisAngleRotation3D(new Vector3D(0, 1, 0), red_angle);
-            translate_flyplayer.OffsetX = red_pos.X;
-            translate_flyplayer.OffsetY = red_pos.Y;
-            translate_flyplayer.OffsetZ = red_pos.Z;
+            Transform3DGroup player_transform = Character_Satisfaction_Player_Red.Transform as Transform3DGroup;
+            TranslateTransform3D player_translate = player_transform.Children[3] as TranslateTransform3D;
+            RotateTransform3D player_rotate = player_transform.Children[2] as RotateTransform3D;
+            player_rotate.Rotation = new AxisAngleRotation3D(new Vector3D(0, 1, 0), red_angle);
+            player_translate.OffsetX = red_pos.X;
+            player_translate.OffsetY = red_pos.Y;
+            player_translate.OffsetZ = red_pos.Z;
             // Three steps end the turn. step is shared by both players and is reset here, so the
             // next player starts from zero.
             if (step >= 3)
@@ -578,13 +578,13 @@ namespace Satisfaction
             }
             // Same transform layout as red: Children[2] rotates, Children[3] places the model at
             // blue_pos.
-            Transform3DGroup t_flyplayer = Character_Satisfaction_Player_Blue.Transform as Transform3DGroup;
-            TranslateTransform3D translate_flyplayer = t_flyplayer.Children[3] as TranslateTransform3D;
-            RotateTransform3D rotate_flyplayer = t_flyplayer.Children[2] as RotateTransform3D;
-            rotate_flyplayer.Rotation = new AxisAngleRotation3D(new Vector3D(0, 1, 0), blue_angle);
-            translate_flyplayer.OffsetX = blue_pos.X;
-            translate_flyplayer.OffsetY = blue_pos.Y;
-            translate_flyplayer.OffsetZ = blue_pos.Z;
+            Transform3DGroup player_transform = Character_Satisfaction_Player_Blue.Transform as Transform3DGroup;
+            TranslateTransform3D player_translate = player_transform.Children[3] as TranslateTransform3D;
+            RotateTransform3D player_rotate = player_transform.Children[2] as RotateTransform3D;
+            player_rotate.Rotation = new AxisAngleRotation3D(new Vector3D(0, 1, 0), blue_angle);
+            player_translate.OffsetX = blue_pos.X;
+            player_translate.OffsetY = blue_pos.Y;
+            player_translate.OffsetZ = blue_pos.Z;
             if (step >= 3)
             {
                 step = 0;
