@@ -51,7 +51,7 @@ namespace Satisfaction
         /// Edge latch shared by both players. It is true while a move key from the current press is
         /// still held.
         /// </summary>
-        bool flg = false;
+        bool key_held = false;
 
         /// <summary>
         /// 0 red, 1 blue, 2 and 3 are single-tick pauses before red again.
@@ -174,7 +174,7 @@ namespace Satisfaction
 
         /// <summary>
         /// Handles one tick of red's turn using the arrow keys and returns true once three steps
-        /// are done, which hands the turn over. A held key counts as one step only: flg is set on
+        /// are done, which hands the turn over. A held key counts as one step only: key_held is set on
         /// the first tick the key is seen and cleared only on a tick with no arrow key down.
         /// </summary>
         bool PlayerRed()
@@ -182,7 +182,7 @@ namespace Satisfaction
             // Each direction first checks whether the move is allowed. An own box directly ahead
             // may be pushed only if the cell beyond it (200 away) holds no live box of either
             // colour. A blue box directly ahead always blocks. A blocked move returns false before
-            // flg or step change.
+            // key_held or step change.
             if(Keyboard.IsKeyDown(Key.Left))
             {
                 for (int i = 0; i < box_red_pos.Length; i++)
@@ -215,11 +215,11 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                // Only the first tick of a press moves the player. While flg stays true, later
+                // Only the first tick of a press moves the player. While key_held stays true, later
                 // ticks of the same press skip this block.
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     // The angle also selects the push direction below: 0 is +Z, 180 is -Z, 90 is
                     // +X, -90 is -X.
                     red_angle = -90;
@@ -256,9 +256,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     red_angle = 90;
                     red_pos.X += 100;
                     step++;
@@ -293,9 +293,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     red_angle = 180;
                     red_pos.Z -= 100;
                     step++;
@@ -330,9 +330,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     red_angle = 0;
                     red_pos.Z += 100;
                     step++;
@@ -340,14 +340,14 @@ namespace Satisfaction
             }
             else
             {
-                // Releasing all arrow keys re-arms flg so the next press can step again.
-                flg = false;
+                // Releasing all arrow keys re-arms key_held so the next press can step again.
+                key_held = false;
             }
             // Runs after the player has moved. Any red box now on the player's cell is shoved one
             // more cell in the facing direction. This block also runs on the later ticks of a held
             // key, but the box has already left the player's cell then, so it is moved only once
             // per step.
-            if (flg)
+            if (key_held)
             {
                 for (int i = 0; i < box_red_pos.Length; i++)
                 {
@@ -393,7 +393,7 @@ namespace Satisfaction
 
         /// <summary>
         /// Same rules as PlayerRed, but for blue with W, A, S and D. Red boxes directly ahead
-        /// block, and only blue boxes are pushed. flg is shared with red, so a key still held when
+        /// block, and only blue boxes are pushed. key_held is shared with red, so a key still held when
         /// the turn changes keeps it set until all of these keys are released.
         /// </summary>
         bool PlayerBlue()
@@ -427,9 +427,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     blue_angle = -90;
                     blue_pos.X -= 100;
                     step++;
@@ -464,9 +464,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     blue_angle = 90;
                     blue_pos.X += 100;
                     step++;
@@ -501,9 +501,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     blue_angle = 180;
                     blue_pos.Z -= 100;
                     step++;
@@ -538,9 +538,9 @@ namespace Satisfaction
                         return false;
                     }
                 }
-                if (!flg)
+                if (!key_held)
                 {
-                    flg = true;
+                    key_held = true;
                     blue_angle = 0;
                     blue_pos.Z += 100;
                     step++;
@@ -548,11 +548,11 @@ namespace Satisfaction
             }
             else
             {
-                flg = false;
+                key_held = false;
             }
             // Shoves a blue box standing on the player's new cell one cell further in the facing
             // direction.
-            if (flg)
+            if (key_held)
             {
                 for (int i = 0; i < box_blue_pos.Length; i++)
                 {
