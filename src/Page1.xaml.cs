@@ -36,16 +36,16 @@ namespace Satisfaction
 
         /// <summary>
         /// Offsets to an own box two cells away in each of the four directions. Index k must match
-        /// x2 and z2.
+        /// middle_x and middle_z.
         /// </summary>
-        int[] x = { 200, -200, 0, 0 };
-        int[] z = { 0, 0, 200, -200 };
+        int[] pair_x = { 200, -200, 0, 0 };
+        int[] pair_z = { 0, 0, 200, -200 };
 
         /// <summary>
-        /// Midpoint offsets matching x and z at the same index: half of each.
+        /// Midpoint offsets matching pair_x and pair_z at the same index: half of each.
         /// </summary>
-        int[] x2 = { 100, -100, 0, 0 };
-        int[] z2 = { 0, 0, 100, -100 };
+        int[] middle_x = { 100, -100, 0, 0 };
+        int[] middle_z = { 0, 0, 100, -100 };
 
         /// <summary>
         /// Edge latch shared by both players. It is true while a move key from the current press is
@@ -595,7 +595,8 @@ namespace Satisfaction
 
         /// <summary>
         /// Red captures, then places all red box visuals. Two live red boxes 200 apart on a row or
-        /// column (offsets x, z) remove a live blue box at the cell between them (offsets x2, z2).
+        /// column (offsets pair_x, pair_z) remove a live blue box at the cell between them
+        /// (offsets middle_x, middle_z).
         /// Example: red at (300,0,600) and (500,0,600) remove blue at (400,0,600).
         /// </summary>
         void BoxRed()
@@ -610,14 +611,14 @@ namespace Satisfaction
                         {
                             for (int k = 0; k < 4; k++)
                             {
-                                if (box_red_pos[i].X + x[k] == box_red_pos[j].X && box_red_pos[i].Z + z[k] == box_red_pos[j].Z)
+                                if (box_red_pos[i].X + pair_x[k] == box_red_pos[j].X && box_red_pos[i].Z + pair_z[k] == box_red_pos[j].Z)
                                 {
                                     for (int l = 0; l < box_blue_pos.Length; l++)
                                     {
                                         // Each pair is found twice (i,j and j,i). The Y < 10000
                                         // test skips the box already removed by the first match,
                                         // so the erase sound plays once per capture.
-                                        if (box_blue_pos[l].Y < 10000 && box_blue_pos[l].X == box_red_pos[i].X + x2[k] && box_blue_pos[l].Z == box_red_pos[i].Z + z2[k])
+                                        if (box_blue_pos[l].Y < 10000 && box_blue_pos[l].X == box_red_pos[i].X + middle_x[k] && box_blue_pos[l].Z == box_red_pos[i].Z + middle_z[k])
                                         {
                                             // Removal parks the box at Y 10000 rather than
                                             // deleting it. This keeps the arrays at four entries,
@@ -656,11 +657,11 @@ namespace Satisfaction
                         {
                             for (int k = 0; k < 4; k++)
                             {
-                                if (box_blue_pos[i].X + x[k] == box_blue_pos[j].X && box_blue_pos[i].Z + z[k] == box_blue_pos[j].Z)
+                                if (box_blue_pos[i].X + pair_x[k] == box_blue_pos[j].X && box_blue_pos[i].Z + pair_z[k] == box_blue_pos[j].Z)
                                 {
                                     for (int l = 0; l < box_red_pos.Length; l++)
                                     {
-                                        if (box_red_pos[l].Y < 10000 && box_red_pos[l].X == box_blue_pos[i].X + x2[k] && box_red_pos[l].Z == box_blue_pos[i].Z + z2[k])
+                                        if (box_red_pos[l].Y < 10000 && box_red_pos[l].X == box_blue_pos[i].X + middle_x[k] && box_red_pos[l].Z == box_blue_pos[i].Z + middle_z[k])
                                         {
                                             box_red_pos[l].Y = 10000;
                                             erase_sound.Play();
