@@ -609,7 +609,7 @@ namespace Satisfaction
                     {
                         if (i != j && box_red_pos[j].Y < 10000)
                         {
-                            for (int k = 0; k < 4; k++)
+                            for (int k = 0; k < pair_x.Length; k++)
                             {
                                 if (box_red_pos[i].X + pair_x[k] == box_red_pos[j].X && box_red_pos[i].Z + pair_z[k] == box_red_pos[j].Z)
                                 {
@@ -655,7 +655,7 @@ namespace Satisfaction
                     {
                         if (i != j && box_blue_pos[j].Y < 10000)
                         {
-                            for (int k = 0; k < 4; k++)
+                            for (int k = 0; k < pair_x.Length; k++)
                             {
                                 if (box_blue_pos[i].X + pair_x[k] == box_blue_pos[j].X && box_blue_pos[i].Z + pair_z[k] == box_blue_pos[j].Z)
                                 {
