@@ -636,9 +636,7 @@ namespace Satisfaction
             // Removed boxes are also drawn, using their parked Y.
             for(int i = 0; i < box_red.Length; i++)
             {
-                MatrixTransform3D transform = new MatrixTransform3D(new Matrix3D { OffsetX = box_red_pos[i].X, OffsetY = box_red_pos[i].Y, OffsetZ = box_red_pos[i].Z });
-
-                box_red[i].Transform = transform;
+                box_red[i].Transform = new MatrixTransform3D(new Matrix3D { OffsetX = box_red_pos[i].X, OffsetY = box_red_pos[i].Y, OffsetZ = box_red_pos[i].Z });
             }
         }
         /// <summary>
@@ -675,9 +673,7 @@ namespace Satisfaction
             }
             for (int i = 0; i < box_blue.Length; i++)
             {
-                MatrixTransform3D transform = new MatrixTransform3D(new Matrix3D { OffsetX = box_blue_pos[i].X, OffsetY = box_blue_pos[i].Y, OffsetZ = box_blue_pos[i].Z });
-
-                box_blue[i].Transform = transform;
+                box_blue[i].Transform = new MatrixTransform3D(new Matrix3D { OffsetX = box_blue_pos[i].X, OffsetY = box_blue_pos[i].Y, OffsetZ = box_blue_pos[i].Z });
             }
         }
     }
